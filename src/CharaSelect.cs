@@ -22,8 +22,7 @@ public class CharaSelect : MonoBehaviour {
 		if (count < 5) {
 			int score = DataManager.GetInstance().GetHiscore();
 			foreach (int param in unlockScore) {
-				// Unlike the result screen, a score equal to the threshold does not unlock here.
-				if (param >= score) {
+				if (param > score) {
 					break;
 				};
 				defCharaCount ++;
@@ -41,5 +40,11 @@ public class CharaSelect : MonoBehaviour {
 			col.GetComponent<BoxCollider>().enabled = true;
 			defCharaCount--;
 		}
+	}
+
+	// キャラクターボタンが押されたら主人公をそのキャラクターにする
+	private void OnSelect (GameObject button) {
+		player.baseName = button.name;
+		player.fixedName = button.name;
 	}
 }

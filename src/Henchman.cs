@@ -180,5 +180,6 @@ public class Henchman : Character {
 		spriteAnimation.enabled = false;
 		sprite.spriteName = defaultSpriteName;
 		disable = false;
+		followFlg = false;
 	}
 }
