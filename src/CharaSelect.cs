@@ -37,7 +37,7 @@ public class CharaSelect : MonoBehaviour {
 			if (defCharaCount <= 0) {
 				break;
 			}
-			col.GetComponent<BoxCollider>().enabled = true;
+			col.enabled = true;
 			defCharaCount--;
 		}
 	}

@@ -20,8 +20,7 @@ public class DataManager
     public int GetHiscore()
     {
         // Returns 0 until a value is first saved.
-        int tmp = PlayerPrefs.GetInt("hiscore",0);
-        return tmp;
+        return PlayerPrefs.GetInt("hiscore",0);
     }
 
     /// <summary>
@@ -36,8 +35,7 @@ public class DataManager
 
     public int GetPlayCount()
     {
-        int tmp = PlayerPrefs.GetInt("playcount", 0);
-        return tmp;
+        return PlayerPrefs.GetInt("playcount", 0);
     }
 
     public void SetPlayCount(int count)
@@ -47,8 +45,7 @@ public class DataManager
     }
     public int GetCharacterCount()
     {
-        int tmp = PlayerPrefs.GetInt("charactercount", 0);
-        return tmp;
+        return PlayerPrefs.GetInt("charactercount", 0);
     }
 
     public void SetCharacterCount(int count)

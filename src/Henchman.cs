@@ -156,8 +156,7 @@ public class Henchman : Character {
 		transform.rotation = Quaternion.Euler (Vector3.zero);
 		spriteAnimation.enabled = false;
 		sprite.spriteName = rotateSpriteFrameName;
-		Vector3 forceVec = new Vector3 (0, 2, 0);
-		rigidbody.velocity = forceVec;
+		rigidbody.velocity = new Vector3 (0, 2, 0);
 	}
 
 	private void HenchmanScreenOut() {

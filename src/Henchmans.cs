@@ -49,7 +49,7 @@ public class Henchmans : MonoBehaviour {
 		// Assumes exactly four children; fewer makes GetChild throw.
 		for(int i=0; i<4; i++){
 			GameObject child = gameObject.transform.GetChild(i).gameObject;
-			Henchman henchman  = child.gameObject.GetComponent("Henchman") as Henchman;
+			Henchman henchman  = child.GetComponent("Henchman") as Henchman;
 			if(henchman.status == Henchman.HENCHMAN_STATUS.FOLLOWING) {
 				// Following ones are only hidden so they rejoin after the bonus; the rest are
 				// reset first.
