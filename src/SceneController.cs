@@ -1,9 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Switches between the top, play and result panels and relays game start to all children.
+/// </summary>
 public class SceneController : MonoBehaviour {
-	/// <summary>
-	/// Switches between the top, play and result panels and relays game start to all children.
-	/// </summary>
 	public enum SCENE_STATUS { TOP, PLAY, RESULT };
 	public SCENE_STATUS status = SCENE_STATUS.TOP;		// 自身のステータス情報
 	

@@ -1,12 +1,12 @@
 using UnityEngine;
 
+/// <summary>
+/// Scrolls a background texture by shifting its UV offset in step with game speed.
+/// </summary>
 public class UVScroll : MonoBehaviour {
 	private UITexture texture;
 	
 	private GameObject parent;
-	/// <summary>
-	/// Scrolls a background texture by shifting its UV offset in step with game speed.
-	/// </summary>
 	void Start () {
 		parent = transform.parent.gameObject;
 		texture = GetComponent<UITexture> ();
