@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// One test a job of DESIGN.md, through the host's scene and the frames it runs.
+// The game's features, through the host's scene and the frames it runs.
 public class GameTests : IDisposable {
 	readonly StringWriter output = new StringWriter();
 
